@@ -9,7 +9,6 @@ namespace ralrofen.input.video
   using log4net;
 
   using Microsoft.Practices.CompositeUI;
-  using Microsoft.Practices.ObjectBuilder;
 
   using ralrofen.common;
   using ralrofen.common.MediaUtilities;
@@ -22,6 +21,8 @@ namespace ralrofen.input.video
   /// </summary>
   public partial class CommonVideoInputStream : VideoInputStream, ISupportsVideoInputPreview
   {
+    private const int VideoChopIntervalMilliseconds = 60 * 1000;
+
     private static readonly Random RandomGenerator = new Random();
 
     private static readonly ILog Logger = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
@@ -34,6 +35,15 @@ namespace ralrofen.input.video
 
     private bool _isPreparedForRecording = false;
     private bool _isRecording = false;
+
+    public CommonVideoInputStream(WorkItem workItem, CommonVideoStreamSettings settings)
+      : base(workItem, settings.ActorId, settings.StreamName, settings.Extension)
+    {
+      _settings = settings;
+      CreateVideoCapture(settings);
+      _videoChopTimer = new Timer { Interval = VideoChopIntervalMilliseconds };
+      _videoChopTimer.Tick += OnVideoChopEvent;
+    }
 
     #region IInputStream - methods
 

@@ -4,7 +4,6 @@ namespace ralrofen.input.video
   using ralrofen.common;
   using System.Windows.Forms;
   using Microsoft.Practices.CompositeUI;
-  using Microsoft.Practices.ObjectBuilder;
   using ralrofen.services;
   using ralrofen.common.MediaUtilities;
 

@@ -78,7 +78,7 @@ namespace ralrofen.input.video
       
       if (null != _captureGraphBuilder)
       {
-        Marshal.ReleaseComObject(_captureGraphBuilder);
+        if (Marshal.IsComObject(_captureGraphBuilder)) Marshal.ReleaseComObject(_captureGraphBuilder);
         _captureGraphBuilder = null;
       }
 
@@ -178,8 +178,6 @@ namespace ralrofen.input.video
 
       bool fSet = (0 == _vmrControl.SetVideoPosition(null, MediaUtilities.ToRectangle(_previewWindow.ClientRectangle)));
       fSet = (0 == _vmrControl.SetVideoClippingWindow(_previewWindow.Handle)) && fSet;
-      // These calls sit inside Debug.Assert, so they only run where the debug build keeps
-      // assertions.
       Debug.Assert(0 == _vmrControl.SetAspectRatioMode(VMR9AspectRatioMode.LetterBox));
 
       int duration;
@@ -352,8 +350,6 @@ namespace ralrofen.input.video
       {
         int count, size;
         Debug.Assert(0 == streamConfig.GetNumberOfCapabilities(out count, out size));
-        // These checks sit inside Debug.Assert, so they only run where the debug build keeps
-        // assertions.
         Debug.Assert(size == Marshal.SizeOf(typeof(VideoStreamConfigCaps)));
       }
       var width = resolution.Width;
@@ -506,7 +502,7 @@ namespace ralrofen.input.video
     {
       if (null != _theCompressor)
       {
-        Marshal.ReleaseComObject(_theCompressor);
+        if (Marshal.IsComObject(_theCompressor)) Marshal.ReleaseComObject(_theCompressor);
         _theCompressor = null;
       }
       if (null != _vmrControl)
@@ -515,17 +511,17 @@ namespace ralrofen.input.video
       }
       if (null != _vmrBase)
       {
-        Marshal.ReleaseComObject(_vmrBase);
+        if (Marshal.IsComObject(_vmrBase)) Marshal.ReleaseComObject(_vmrBase);
         _vmrBase = null;
       }
       if (null != _theDevice)
       {
-        Marshal.ReleaseComObject(_theDevice);
+        if (Marshal.IsComObject(_theDevice)) Marshal.ReleaseComObject(_theDevice);
         _theDevice = null;
       }
       if (null != _graphBuilder)
       {
-        Marshal.ReleaseComObject(_graphBuilder);
+        if (Marshal.IsComObject(_graphBuilder)) Marshal.ReleaseComObject(_graphBuilder);
         _graphBuilder = null;
       }
 

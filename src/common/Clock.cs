@@ -1,0 +1,12 @@
+namespace ralrofen.common
+{
+  using System;
+
+  public static class Clock
+  {
+    public static TimeStamp Now
+    {
+      get { return new TimeStamp((long)(DateTime.UtcNow - TimeStamp.Epoch).TotalMilliseconds); }
+    }
+  }
+}

@@ -1,0 +1,8 @@
+namespace ralrofen.common
+{
+  public enum DataCompression
+  {
+    None,
+    Defluate
+  }
+}

@@ -1,0 +1,9 @@
+namespace ralrofen.common
+{
+  public enum InputStreamStatus
+  {
+    Idle,
+    Prepared,
+    Capturing
+  }
+}

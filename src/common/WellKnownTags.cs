@@ -1,0 +1,7 @@
+namespace ralrofen.common
+{
+  public static class WellKnownTags
+  {
+    public const string VideoInputStream = "VideoInputStream";
+  }
+}

@@ -1,0 +1,8 @@
+namespace ralrofen.services
+{
+  public interface ILoggingService
+  {
+    void Debug(string message);
+    string GetLogFolderPath();
+  }
+}

@@ -1,0 +1,7 @@
+namespace ralrofen.services
+{
+  public interface IPersistentActorService
+  {
+    PersistentActor GetActor(string id);
+  }
+}

@@ -1,0 +1,7 @@
+namespace ralrofen.services
+{
+  public interface IRalroFenStateService
+  {
+    string ProjectName { get; }
+  }
+}

@@ -1,0 +1,8 @@
+namespace ralrofen.services
+{
+  public enum SurveyDataPersistenceMode
+  {
+    File,
+    Marker
+  }
+}

@@ -1,0 +1,7 @@
+// Stand-in for DirectShow: codes of graph events.
+namespace DirectShowLib
+{
+  public enum EventCode
+  {
+  }
+}

@@ -1,0 +1,7 @@
+// Stand-in for DirectShow: a filter of a graph.
+namespace DirectShowLib
+{
+  public interface IBaseFilter
+  {
+  }
+}

@@ -1,0 +1,7 @@
+// Stand-in for DirectShow: a filter that writes a file.
+namespace DirectShowLib
+{
+  public interface IFileSinkFilter
+  {
+  }
+}

@@ -1,0 +1,7 @@
+// Stand-in for DirectShow: a clock.
+namespace DirectShowLib
+{
+  public interface IReferenceClock
+  {
+  }
+}
