@@ -57,10 +57,6 @@ namespace ralrofen.input.video
       // handler and the caller's thread never interleave state changes.
       lock (this)
       {
-        // Both flags are cleared first, so the stream reads as Idle if a check below throws or no
-        // preview window is obtained.
-        _isPreparedForRecording = false;
-        _isRecording = false;
         ThrowIfDisposed();
 
         if (InputStreamStatus.Idle != Status) throw new InvalidOperationException("Cannot change input stream state unless it is idle.");
@@ -85,13 +81,13 @@ namespace ralrofen.input.video
           if (null != _previewWindow)
           {
             _isPreparedForRecording = true;
-            if (null != _videoChopTimer)
-            {
-              // The chop timer is started here only, and only in this branch; when the capture
-              // already had a valid preview window, segmenting is not started here.
-              _videoChopTimer.Start();
-            }
           }
+        }
+
+        if (_isPreparedForRecording && (null != _videoChopTimer))
+        {
+          // Segmenting starts whenever the stream is prepared, whichever branch prepared it.
+          _videoChopTimer.Start();
         }
       }
     }
@@ -117,6 +113,7 @@ namespace ralrofen.input.video
 
         // Start capture to file.
         _videoCapture.Start();
+        PersistentPart = new SurveyPersistentPart(_videoCapture.OutputFileName);
 
         _isRecording = true;
       }
@@ -133,6 +130,7 @@ namespace ralrofen.input.video
         // Passing true rebuilds the capture object and returns it to preview mode, so the window
         // keeps showing video after recording ends.
         StopRecord(true);
+        AutoSave();
         _isRecording = false;
       }
     }
@@ -247,8 +245,9 @@ namespace ralrofen.input.video
 
           if (null != _previewWindow)
           {
-            // This is a fresh capture object from StopRecord, so Record starts the next segment
-            // with a new start time.
+            // This is a fresh capture object from StopRecord: its preview graph is built on the
+            // window, so Record starts the next segment with a new start time.
+            _videoCapture.CreatePreviewGraph(_previewWindow);
             Record();
           }
           else if ((requestPreview) && (_isRecording))

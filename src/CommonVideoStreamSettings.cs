@@ -19,12 +19,10 @@ namespace ralrofen.input.video
     public VideoResolution ImageSize;
     public VideoInputDevice InputDevice;
 
-    /// <summary>
-    /// Always reports the same source, whatever settings are passed.
-    /// </summary>
     public bool SourceEquals(IInputStreamSettings settings)
     {
-      return true;
+      var other = settings as CommonVideoStreamSettings;
+      return (null != other) && (null != InputDevice) && (null != other.InputDevice) && InputDevice.Name.Equals(other.InputDevice.Name);
     }
 
     public IInputStreamSettings DeepCopy()

@@ -87,6 +87,11 @@ namespace ralrofen.input.video
 
     public event Action RestartNeeded;
 
+    /// <summary>
+    /// The file that the last Start records into.
+    /// </summary>
+    public string OutputFileName { get; private set; }
+
     #region Nested types
 
     #endregion
@@ -241,6 +246,7 @@ namespace ralrofen.input.video
 
         // Create output file name
         var outputFileName = _loggingService.GetLogFolderPath() + "\\Video_" + Guid.NewGuid() + ".avi";
+        OutputFileName = outputFileName;
         
         // Create a file capture graph
         CreateFileCaptureGraph(outputFileName);
