@@ -202,6 +202,7 @@ namespace ralrofen.input.video
     {
       lock (this)
       {
+        _videoChopTimer.Dispose();
         DisposeVideoCapture();
       }
     }
@@ -254,6 +255,7 @@ namespace ralrofen.input.video
           {
             // Either a usercontrol resource is exhausted or replacement controls has not been supplied. Stop recording.
             Logger.Debug("Not possible to continue recording. Stop.");
+            _isRecording = false;
 
             // A second request is published before the fault, so a subscriber can still supply a
             // window after being told recording cannot go on.

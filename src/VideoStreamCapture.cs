@@ -209,6 +209,7 @@ namespace ralrofen.input.video
         _previewWindow.RemoveDisplayChangedHandler();
 
         _graphBuilder.RemoveFilter(_vmrBase);
+        if (Marshal.IsComObject(_vmrBase)) Marshal.ReleaseComObject(_vmrBase);
         _vmrBase = null;
         _vmrControl = null;
 
@@ -370,13 +371,14 @@ namespace ralrofen.input.video
       for (var i = 0; ; ++i)
       {
         AMMediaType amt;
-        // Unmanaged memory is allocated for each capability and freed on the failing path only.
+        // Unmanaged memory is allocated for each capability and freed on every path.
         var pScc = MediaUtilities.GetMemUnmanaged(scc);
 
         var hr = streamConfig.GetStreamCaps(i, out amt, pScc);
         if (null == amt)
         {
           // We hit a null which means GetStreamCaps has failed
+          MediaUtilities.FreeMemUnmanaged(pScc);
           break;
         }
         else if (0 != hr)
@@ -389,6 +391,7 @@ namespace ralrofen.input.video
         // We should have valid data at this point
         // Retrieve the pointer data from memory
         MediaUtilities.GetMemObject(scc, pScc);
+        MediaUtilities.FreeMemUnmanaged(pScc);
 
         // A range match is taken only while color_count is still zero, so the first matching
         // capability wins, whatever the color checks below set.

@@ -141,6 +141,7 @@ namespace ralrofen.tests
         stream.PrepareForRecording();
         stream.Record();
         PumpUntil(() => null != fault);
+        Assert.Equal(InputStreamStatus.Prepared, stream.Status);
         stream.StopRecord();
       }
 
