@@ -403,7 +403,7 @@ namespace ralrofen.input.video
     {
       // The default has no input device, so these settings must have one assigned before a stream
       // is created from them.
-      get { return new CommonVideoStreamSettings { Compression = DataCompression.Defluate, ImageSize = VideoResolution.PresetHigh }; }
+      get { return new CommonVideoStreamSettings { Compression = DataCompression.Deflate, ImageSize = VideoResolution.PresetHigh }; }
     }
 
     public IInputStream Create(WorkItem workItem, IInputStreamSettings settings)

@@ -3,6 +3,6 @@ namespace ralrofen.common
   public enum DataCompression
   {
     None,
-    Defluate
+    Deflate
   }
 }
