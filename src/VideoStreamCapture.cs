@@ -35,7 +35,7 @@ namespace ralrofen.input.video
 
     private IGraphBuilder _graphBuilder = null; 
     private IBaseFilter _theDevice = null;
-    private IBaseFilter _theCompressor = null;
+    private IBaseFilter _theMultiplexer = null;
     private IBaseFilter _vmrBase = null;
     private IVMRWindowlessControl9 _vmrControl = null;
     private readonly string _deviceName;
@@ -185,9 +185,9 @@ namespace ralrofen.input.video
       fSet = (0 == _vmrControl.SetVideoClippingWindow(_previewWindow.Handle)) && fSet;
       Debug.Assert(0 == _vmrControl.SetAspectRatioMode(VMR9AspectRatioMode.LetterBox));
 
-      int duration;
+      int size;
       Debug.Assert(0 == _mediaControl.Run());
-      Debug.Assert(0 == _vmrControl.GetNativeVideoSize(out duration, out duration, out duration, out duration));
+      Debug.Assert(0 == _vmrControl.GetNativeVideoSize(out size, out size, out size, out size));
       // Resize is called directly so the video fits the window once, before any real resize event.
       OnPreviewWindowResize(_previewWindow, null);
 
@@ -217,10 +217,10 @@ namespace ralrofen.input.video
       }
       // Build the graph for recording
       IFileSinkFilter fileSink;
-      // SetOutputFileName creates the AVI mux, returned in _theCompressor, and capture is then
+      // SetOutputFileName creates the AVI mux, returned in _theMultiplexer, and capture is then
       // rendered into it.
-      _captureGraphBuilder.SetOutputFileName(MediaSubType.Avi, outputFileName, out _theCompressor, out fileSink);
-      _captureGraphBuilder.RenderStream(PinCategory.Capture, MediaType.Video, _theDevice, null, _theCompressor);
+      _captureGraphBuilder.SetOutputFileName(MediaSubType.Avi, outputFileName, out _theMultiplexer, out fileSink);
+      _captureGraphBuilder.RenderStream(PinCategory.Capture, MediaType.Video, _theDevice, null, _theMultiplexer);
 
       // Start the graph
       mediaControl.Run();
@@ -504,15 +504,15 @@ namespace ralrofen.input.video
     }
 
     /// <summary>
-    /// Only the compressor, renderer and device filter are released; the renderer's control
+    /// Only the multiplexer, renderer and device filter are released; the renderer's control
     /// interface is just dropped.
     /// </summary>
     private void ClearGraph()
     {
-      if (null != _theCompressor)
+      if (null != _theMultiplexer)
       {
-        if (Marshal.IsComObject(_theCompressor)) Marshal.ReleaseComObject(_theCompressor);
-        _theCompressor = null;
+        if (Marshal.IsComObject(_theMultiplexer)) Marshal.ReleaseComObject(_theMultiplexer);
+        _theMultiplexer = null;
       }
       if (null != _vmrControl)
       {
