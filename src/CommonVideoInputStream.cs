@@ -229,19 +229,12 @@ namespace ralrofen.input.video
           AutoSave();
 
           // Start new capture.
-          VideoPreviewWindowRequestArgs args;
-
           // The window is requested again only when there is none; a window kept from before is
           // reused for the next segment.
           var requestPreview = (null == _previewWindow);
           if (requestPreview)
           {
-            args = new VideoPreviewWindowRequestArgs(ActorId, StreamName, this);
-            WorkItem.Events.Publish(VideoInputStreamEvents.VideoPreviewWindowRequest, args);
-          }
-          else
-          {
-            args = null;
+            WorkItem.Events.Publish(VideoInputStreamEvents.VideoPreviewWindowRequest, new VideoPreviewWindowRequestArgs(ActorId, StreamName, this));
           }
 
           if (null != _previewWindow)
@@ -259,8 +252,7 @@ namespace ralrofen.input.video
 
             // A second request is published before the fault, so a subscriber can still supply a
             // window after being told recording cannot go on.
-            args = new VideoPreviewWindowRequestArgs(ActorId, StreamName, this);
-            WorkItem.Events.Publish(VideoInputStreamEvents.VideoPreviewWindowRequest, args);
+            WorkItem.Events.Publish(VideoInputStreamEvents.VideoPreviewWindowRequest, new VideoPreviewWindowRequestArgs(ActorId, StreamName, this));
 
             WorkItem.Events.Publish(VideoInputStreamEvents.RecordingFault, new RecordingFaultEventArgs(true, "Video channel", "Not possible to continue recording."));
           }
@@ -284,7 +276,7 @@ namespace ralrofen.input.video
 
           // Restarting the timer ends the current segment early; the tag holds a TimeStamp made
           // from the timer interval in milliseconds.
-          _videoChopTimer.Tag = _videoChopTimer.Tag = new TimeStamp(_videoChopTimer.Interval);
+          _videoChopTimer.Tag = new TimeStamp(_videoChopTimer.Interval);
           _videoChopTimer.Stop();
           _videoChopTimer.Start();
         }
@@ -349,10 +341,9 @@ namespace ralrofen.input.video
         // Reset timestamp
         ActualRecordingStartTime = null;
 
-        var tempPersistentPart = PersistentPart;
-        if (null != tempPersistentPart)
+        if (null != PersistentPart)
         {
-          StoreVideoFile(tempPersistentPart, actualRecordingStartTime);
+          StoreVideoFile(PersistentPart, actualRecordingStartTime);
         }
       }
     }
@@ -390,7 +381,7 @@ namespace ralrofen.input.video
 
     public string Description
     {
-      get { return ResourceHelper.GetString("VideoStreamFactory_Description"); ; }
+      get { return ResourceHelper.GetString("VideoStreamFactory_Description"); }
     }
 
     public AllowedActors AllowedActors

@@ -54,10 +54,9 @@ namespace ralrofen.input.video
 
     protected void StoreVideoFile(ISurveyPersistentPart tempPersistentPart, TimeStamp? actualRecordingStartTime)
     {
-      // The thrown check means hasFile below is always evaluated against a non-null part.
       if (null == tempPersistentPart) throw new ArgumentNullException("tempPersistentPart");
 
-      var hasFile = (null != tempPersistentPart) ? !String.IsNullOrEmpty(tempPersistentPart.Filename) : false;
+      var hasFile = !String.IsNullOrEmpty(tempPersistentPart.Filename);
 
       // A segment is stored only with both a start time and a file name; otherwise it is dropped
       // and just logged.
