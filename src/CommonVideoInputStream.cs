@@ -234,7 +234,7 @@ namespace ralrofen.input.video
           var requestPreview = (null == _previewWindow);
           if (requestPreview)
           {
-            WorkItem.Events.Publish(VideoInputStreamEvents.VideoPreviewWindowRequest, new VideoPreviewWindowRequestArgs(ActorId, StreamName, this));
+            CreatePreview();
           }
 
           if (null != _previewWindow)
@@ -252,7 +252,7 @@ namespace ralrofen.input.video
 
             // A second request is published before the fault, so a subscriber can still supply a
             // window after being told recording cannot go on.
-            WorkItem.Events.Publish(VideoInputStreamEvents.VideoPreviewWindowRequest, new VideoPreviewWindowRequestArgs(ActorId, StreamName, this));
+            CreatePreview();
 
             WorkItem.Events.Publish(VideoInputStreamEvents.RecordingFault, new RecordingFaultEventArgs(true, "Video channel", "Not possible to continue recording."));
           }
